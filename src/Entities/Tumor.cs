@@ -1,0 +1,43 @@
+using System;
+using Celeste.Mod.Entities;
+using Monocle;
+using Microsoft.Xna.Framework;
+using FMOD.Studio;
+
+namespace Celeste.Mod.LivingBreathingHelper.Entities
+{
+	public class Tumor : Entity
+	{
+		// the worm value
+		private float angleWorm;
+		// the node type
+		private string spriteNamed;
+		private bool FirstOne;
+		private float rotatorSpeed;
+		private int hitboxSize;
+		private Sprite sprite;
+		private int timeSinceSpawned = 0;
+		private int yourDead = 0;
+		private bool Death = false;
+		private float randomRotationExtra;
+		/// <summary>
+		/// Static, so one random value is shared by every node.
+		/// </summary>
+		private static float randomRotation = Calc.NextFloat(Calc.Random, (float)Math.PI * 2);
+
+		private void OnPlayer(Player player)
+		{
+			Vector2 direction = Calc.SafeNormalize(player.Center - Center);
+			// A node only kills after 20 frames alive and while not marked for removal, giving the
+			// player time to react.
+			if (timeSinceSpawned >= 20 && !Death) player.Die(direction,false,true);
+		}
+
+		public void Removing()
+		{
+			// Only flags the node; the owning chain has already dropped it from its list.
+			Death = true;
+		}
+
+	}
+}
