@@ -25,6 +25,30 @@ namespace Celeste.Mod.LivingBreathingHelper.Entities
 		/// </summary>
 		private static float randomRotation = Calc.NextFloat(Calc.Random, (float)Math.PI * 2);
 
+		public Tumor(Vector2 position, bool firstOne, float rotationSpeed, int hitboxRadius, string spriteName, float wormAngle) : base(position)
+		{
+			FirstOne = firstOne;
+			rotatorSpeed = rotationSpeed;
+			hitboxSize = hitboxRadius;
+			spriteNamed = spriteName;
+			angleWorm = wormAngle;
+			Collider = new Circle(hitboxSize);
+			Add(new PlayerCollider(OnPlayer));
+			Add(sprite = GFX.SpriteBank.Create(spriteNamed));
+			sprite.Rotation = FirstOne ? randomRotation : angleWorm;
+		}
+
+		public override void Update()
+		{
+			base.Update();
+			timeSinceSpawned++;
+			// rotatorSpeed is in radians a second, stepped at an assumed 60 Updates per second.
+			randomRotationExtra += rotatorSpeed / 60;
+			sprite.Rotation = (FirstOne ? randomRotation : angleWorm) + randomRotationExtra;
+			// A removed node leaves the level once the spawn grace's 20 frames have passed.
+			if (Death && ++yourDead >= 20) RemoveSelf();
+		}
+
 		private void OnPlayer(Player player)
 		{
 			Vector2 direction = Calc.SafeNormalize(player.Center - Center);
