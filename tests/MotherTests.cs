@@ -35,21 +35,24 @@ public class MotherTests
 	}
 
 	[Fact]
-	public void GrowsTowardThePlayer()
+	public void GrowsTowardThePlayerUpToTheCap()
 	{
 		StringWriter output = new StringWriter();
 		Console.SetOut(output);
 		Level level = Host.Run([.. growing, "growSound=event:/grow", "player=30,0,12"]);
 		Assert.Equal(new[] { Vector2.Zero, new Vector2(8, 0), new Vector2(16, 0) }, Nodes(level));
 		Assert.Contains("sound event:/grow at {X:8 Y:0}", output.ToString());
+		Assert.Equal(3, Nodes(Host.Run([.. growing, "maximumNodeCount=3", "player=30,0,60"])).Length);
+		// A player on the tip: the new node lands on the tip.
+		Assert.Equal(new[] { Vector2.Zero, Vector2.Zero }, Nodes(Host.Run([.. growing, "player=0,0,6"])));
 	}
 
 	[Fact]
-	public void WormCrawlsAtTheCap()
+	public void WormFacesItsWayAndCrawlsAtTheCap()
 	{
 		Level level = Host.Run([.. growing, "wormMode=true", "maximumNodeCount=3", "angerRadius=1000", "player=500,0,36", "player=5000,0,20"]);
-		Assert.DoesNotContain(Vector2.Zero, Nodes(level));
-		Assert.Equal(new Vector2(48, 0), Nodes(level)[^1]);
+		Assert.Equal(new[] { new Vector2(32, 0), new Vector2(40, 0), new Vector2(48, 0) }, Nodes(level));
+		Assert.Equal(0, level.Tracker.GetEntities<Tumor>()[^1].Get<Sprite>().Rotation);
 	}
 
 	[Fact]

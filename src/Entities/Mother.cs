@@ -87,19 +87,15 @@ namespace Celeste.Mod.LivingBreathingHelper.Entities
 				{
 					growTimeCounter = growTime;
 					Vector2 tip = tumors[tumors.Count - 1].Position;
-					// If the player is exactly on the tip this normalizes a zero vector.
-					Vector2 away = Vector2.Normalize(player.Position - tip);
+					Vector2 away = Calc.SafeNormalize(player.Position - tip);
 
-					// Uses <=, so the chain can reach one node past maximumNodeCount.
-					if (tumors.Count <= maximumNodeCount)
+					if (tumors.Count < maximumNodeCount)
 					{
 						Audio.Play(growSoundName, tip);
 						// wormy line?
 						if (wormMode)
 						{
-							// Arguments are (X, Y), not (Y, X), so the angle is measured from the
-							// Y axis.
-							wormAngle = (float)Math.Atan2(away.X, away.Y);
+							wormAngle = (float)Math.Atan2(away.Y, away.X);
 							tumors.Add(new Tumor(tip + (away * jumpSize), false, rotationSpeed, hitboxRadius, spriteName, wormAngle));
 						}
 						else tumors.Add(new Tumor(tip + (away * jumpSize), false, rotationSpeed, hitboxRadius, spriteName, 0));
@@ -108,7 +104,7 @@ namespace Celeste.Mod.LivingBreathingHelper.Entities
 					else if (wormMode)
 					{
 						Audio.Play(growSoundName, tip);
-						wormAngle = (float)Math.Atan2(away.X, away.Y);
+						wormAngle = (float)Math.Atan2(away.Y, away.X);
                         tumors.Add(new Tumor(tip + (away * jumpSize), false, rotationSpeed, hitboxRadius, spriteName, wormAngle));
                         Scene.Add(tumors[tumors.Count - 1]);
 						// At the cap, worm mode adds a node at the tip and drops the oldest, so
