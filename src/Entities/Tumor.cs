@@ -17,7 +17,7 @@ namespace Celeste.Mod.LivingBreathingHelper.Entities
 		private int hitboxSize;
 		private Sprite sprite;
 		private int timeSinceSpawned = 0;
-		private int yourDead = 0;
+		private int timeSinceRemoved = 0;
 		private bool Death = false;
 		private float randomRotationExtra;
 		/// <summary>
@@ -46,7 +46,7 @@ namespace Celeste.Mod.LivingBreathingHelper.Entities
 			randomRotationExtra += rotatorSpeed / 60;
 			sprite.Rotation = (FirstOne ? randomRotation : angleWorm) + randomRotationExtra;
 			// A removed node leaves the level once the spawn grace's 20 frames have passed.
-			if (Death && ++yourDead >= 20) RemoveSelf();
+			if (Death && ++timeSinceRemoved >= 20) RemoveSelf();
 		}
 
 		private void OnPlayer(Player player)
